@@ -12,7 +12,7 @@ public static class FunctionsHelper
     public static async Task<DateTimeOffset> GetInternetTime()
     {
         using var client = new TcpClient();
-        var connectTask = client.ConnectAsync("time.nist.gov", 13);
+        var connectTask = client.ConnectAsync(RenviNexettings.TimeServer, 13);
         if ((await Task.WhenAny(connectTask, Task.Delay(1000))) != connectTask)
         {
             throw new Exception("Failed to connect.");

@@ -12,6 +12,7 @@ public static class RenviNexettings
     public static string PercentageSign { get; set; } = "%";
     public static string DecimalSeparator { get; set; } = ",";
     public static string TimeSeparator { get; set; } = ":";
+    public static string TimeServer { get; set; } = "time.nist.gov";
 
     public static int DecimalPlaces { get; set; } = 2;
     public static string ThousandsSeparator { get; set; } = " ";

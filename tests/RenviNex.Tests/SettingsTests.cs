@@ -1,3 +1,5 @@
+using System.Net;
+using RenviNex.Stubs;
 using Xunit;
 
 namespace RenviNex.Tests;
@@ -89,6 +91,27 @@ public class SettingsTests
         {
             (RenviNexettings.DecimalPlaces, RenviNexettings.ThousandsSeparator,
                 RenviNexettings.CurrencySignBefore, RenviNexettings.CurrencySign) = (places, thousands, before, sign);
+        }
+    }
+
+    [Fact]
+    public async Task GetInternetTime_ReadsTheConfiguredDaytimeServer()
+    {
+        var server = RenviNexettings.TimeServer;
+        try
+        {
+            RenviNexettings.TimeServer = "localhost";
+            using (new DaytimeServer(IPAddress.Loopback))
+            {
+                var time = await FunctionsHelper.GetInternetTime();
+                Assert.Equal(TimeSpan.Zero, time.Offset);
+                Assert.InRange(time, DateTimeOffset.UtcNow.AddSeconds(-5), DateTimeOffset.UtcNow.AddSeconds(5));
+            }
+            await Assert.ThrowsAnyAsync<Exception>(FunctionsHelper.GetInternetTime);
+        }
+        finally
+        {
+            RenviNexettings.TimeServer = server;
         }
     }
 }
