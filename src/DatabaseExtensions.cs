@@ -16,10 +16,10 @@ public static class DatabaseExtensions
     {
         // Reflection is used because t is only known at runtime; the cast yields null when T is
         // not assignable from the set's element type, and a missing Set method also gives null.
-        return (IQueryable<T>?)context.GetType()
+        return context.GetType()
             .GetMethod("Set", Type.EmptyTypes)?
             .MakeGenericMethod(t)
-            .Invoke(context, null);
+            .Invoke(context, null) as IQueryable<T>;
     }
 
     /// <summary>
@@ -137,11 +137,14 @@ public static class DatabaseExtensions
     {
         var result = new List<(Type entityType, IQueryable<TInterface> query)>();
 
-        // Abstract types and interfaces are skipped so each row is read through one concrete set;
-        // passing type narrows the result to that exact class.
+        // Abstract types and interfaces are skipped, and so is a type whose base already matches (its
+        // set holds the derived rows), so each row is read through one concrete set; passing type
+        // narrows the result to that class's set.
+        Func<Type, bool> matches = t => typeof(TInterface).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract;
         var entityTypes = dbContext.Model.GetEntityTypes()
+            .Where(e => type != null || !e.GetAllBaseTypes().Any(b => matches(b.ClrType)))
             .Select(e => e.ClrType)
-            .Where(t => typeof(TInterface).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract)
+            .Where(matches)
             .Where(t => type == null || t == type)
             .ToList();
 

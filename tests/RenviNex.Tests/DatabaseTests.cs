@@ -24,6 +24,8 @@ public class Shop : INamed
     public virtual Address Address { get; set; } = new();
 }
 
+public class Outlet : Shop;
+
 public class Client : INamed
 {
     public virtual int Id { get; set; }
@@ -35,7 +37,11 @@ public class ShopContext(DbContextOptions<ShopContext> options) : DbContext(opti
     public DbSet<Shop> Shops => Set<Shop>();
     public DbSet<Client> Clients => Set<Client>();
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder) => modelBuilder.Entity<Shop>().OwnsOne(s => s.Address);
+    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    {
+        modelBuilder.Entity<Shop>().OwnsOne(s => s.Address);
+        modelBuilder.Entity<Outlet>();
+    }
 }
 
 public class DatabaseTests
@@ -91,5 +97,10 @@ public class DatabaseTests
         Assert.Equal("Ana", Assert.Single(await context.ListEntitiesOfInterface<INamed>(e => e.Name.StartsWith("A"))).Name);
         Assert.IsAssignableFrom<Shop>(Assert.Single(await context.ListEntitiesOfInterface<INamed>(type: typeof(Shop))));
         Assert.Equal(2, context.GetIQueryableOfInterface<INamed>().Count);
+
+        // A derived entity is read once, through its base's set.
+        context.Add(new Outlet { Name = "Saldos" });
+        context.SaveChanges();
+        Assert.Equal(["Ana", "Loja", "Saldos"], (await context.ListEntitiesOfInterface<INamed>()).Select(e => e.Name).Order());
     }
 }
