@@ -31,13 +31,12 @@ public class ContractResolver : DefaultContractResolver
    
         // One name table is shared by every type this resolver handles, possibly from several
         // threads, so adding to it is locked.
-        Newtonsoft.Json.DefaultJsonNameTable nameTable = this._nameTable;
         JsonPropertyCollection propertyCollection = new JsonPropertyCollection(type);
         foreach (MemberInfo member in serializableMembers)
         {
             JsonProperty jsonProperty = this.CreateProperty(member, memberSerialization);
-            lock (nameTable)
-                jsonProperty.PropertyName = nameTable.Add(jsonProperty.PropertyName);
+            lock (_nameTable)
+                jsonProperty.PropertyName = _nameTable.Add(jsonProperty.PropertyName);
             
             var name = jsonProperty.UnderlyingName;
             if (!(name is null))
@@ -76,6 +75,6 @@ public class ContractResolver : DefaultContractResolver
 
         // Properties without an Order sort as -1, ahead of 0 and up. OrderBy is stable, so ties
         // keep member order.
-        return propertyCollection.ToList().OrderBy(p => p.Order ?? -1).ToList();
+        return propertyCollection.OrderBy(p => p.Order ?? -1).ToList();
     }
 }

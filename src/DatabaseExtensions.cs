@@ -156,8 +156,7 @@ public static class DatabaseExtensions
         {
             // Works because IQueryable is covariant and every matched type is a class assignable
             // to TInterface.
-            var query = (IQueryable<object>)setMethod.MakeGenericMethod(t).Invoke(dbContext, null)!;
-            result.Add((t, (IQueryable<TInterface>)query));
+            result.Add((t, (IQueryable<TInterface>)setMethod.MakeGenericMethod(t).Invoke(dbContext, null)!));
         }
 
         return result;

@@ -163,7 +163,7 @@ public static class NumericExtensions
     /// <returns></returns>
     public static string FormatNumber(this double? number, bool currencySign = false, bool percentageSign = false, int? decimalPlaces = null, bool autoDecimalPlaces = false, string? replaceZero = default, bool javascript = false)
     {
-        return (((decimal)number.GetValueOrDefault()).FormatNumber(currencySign, percentageSign, decimalPlaces, autoDecimalPlaces, replaceZero, javascript));
+        return ((decimal)number.GetValueOrDefault()).FormatNumber(currencySign, percentageSign, decimalPlaces, autoDecimalPlaces, replaceZero, javascript);
     }
 
     public static int? GetNullableInt(this object? objectInt)

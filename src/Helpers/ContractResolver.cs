@@ -30,17 +30,15 @@ namespace RenviNex.Helpers
                 throw new JsonSerializationException("Null collection of serializable members returned.");
             }
 
-            DefaultJsonNameTable nameTable = _nameTable;
-
             var properties = new JsonPropertyCollection(type);
 
             foreach (MemberInfo member in members)
             {
                 JsonProperty property = CreateProperty(member, memberSerialization);
 
-                lock (nameTable)
+                lock (_nameTable)
                 {
-                    property.PropertyName = nameTable.Add(property.PropertyName);
+                    property.PropertyName = _nameTable.Add(property.PropertyName);
                 }
 
                 if (property.UnderlyingName is string propertyName)
@@ -64,9 +62,7 @@ namespace RenviNex.Helpers
                 properties.AddProperty(property);
             }
 
-            var result = properties.OrderBy(p => p.Order ?? -1).ToList();
-
-            return result;
+            return properties.OrderBy(p => p.Order ?? -1).ToList();
         }
     }
 }
