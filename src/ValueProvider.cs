@@ -13,7 +13,6 @@ public class ValueProvider : IValueProvider
         _convertNullStringToEmpty = convertNullStringsToEmpty;
     }
 
-    #pragma warning disable CS8603
     public object? GetValue(object target)
     {
         var value = _memberInfo.GetValue(target);
@@ -26,7 +25,6 @@ public class ValueProvider : IValueProvider
 
         return value;
     }
-    #pragma warning restore
 
     public void SetValue(object target, object value)
     {
