@@ -20,15 +20,15 @@ public static class FunctionsHelper
         
         using var streamReader = new StreamReader(client.GetStream());
         var response = await streamReader.ReadToEndAsync();
-        var utcDateTimeString = response.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var responseFields = response.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         
-        if (utcDateTimeString.Length < 3)
+        if (responseFields.Length < 3)
         {
             throw new Exception("Unexpected response from time server.");
         }
         
         // Fields 1 and 2 hold the date as yy-MM-dd and the time, taken as UTC.
-        var dateTime = DateTimeOffset.ParseExact(utcDateTimeString[1] + " " + utcDateTimeString[2], "yy-MM-dd HH:mm:ss",
+        var dateTime = DateTimeOffset.ParseExact(responseFields[1] + " " + responseFields[2], "yy-MM-dd HH:mm:ss",
             System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal);
         
         return dateTime;

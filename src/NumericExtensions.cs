@@ -67,31 +67,31 @@ public static class NumericExtensions
         }
 
         // A fresh culture each call so the separators set below never alter CurrentCulture.
-        CultureInfo nfi = (CultureInfo)new CultureInfo(CultureInfo.CurrentCulture.Name, true).Clone();
+        CultureInfo culture = (CultureInfo)new CultureInfo(CultureInfo.CurrentCulture.Name, true).Clone();
 
         // Plain dot and no grouping, e.g. 1234.5 gives "1234.50", a form JavaScript parses.
         if (javascript)
         {
-            nfi.NumberFormat.NumberDecimalSeparator = ".";
-            nfi.NumberFormat.PercentDecimalSeparator = ".";
-            nfi.NumberFormat.CurrencyDecimalSeparator = ".";
+            culture.NumberFormat.NumberDecimalSeparator = ".";
+            culture.NumberFormat.PercentDecimalSeparator = ".";
+            culture.NumberFormat.CurrencyDecimalSeparator = ".";
 
-            nfi.NumberFormat.NumberGroupSeparator = "";
-            nfi.NumberFormat.PercentGroupSeparator = "";
-            nfi.NumberFormat.CurrencyGroupSeparator = "";
+            culture.NumberFormat.NumberGroupSeparator = "";
+            culture.NumberFormat.PercentGroupSeparator = "";
+            culture.NumberFormat.CurrencyGroupSeparator = "";
         }
         else
         {
-            nfi.NumberFormat.NumberDecimalSeparator = RenviNexettings.DecimalSeparator;
-            nfi.NumberFormat.PercentDecimalSeparator = RenviNexettings.DecimalSeparator;
-            nfi.NumberFormat.CurrencyDecimalSeparator = RenviNexettings.DecimalSeparator;
+            culture.NumberFormat.NumberDecimalSeparator = RenviNexettings.DecimalSeparator;
+            culture.NumberFormat.PercentDecimalSeparator = RenviNexettings.DecimalSeparator;
+            culture.NumberFormat.CurrencyDecimalSeparator = RenviNexettings.DecimalSeparator;
 
-            nfi.NumberFormat.NumberGroupSeparator = RenviNexettings.ThousandsSeparator;
-            nfi.NumberFormat.PercentGroupSeparator = RenviNexettings.ThousandsSeparator;
-            nfi.NumberFormat.CurrencyGroupSeparator = RenviNexettings.ThousandsSeparator;
+            culture.NumberFormat.NumberGroupSeparator = RenviNexettings.ThousandsSeparator;
+            culture.NumberFormat.PercentGroupSeparator = RenviNexettings.ThousandsSeparator;
+            culture.NumberFormat.CurrencyGroupSeparator = RenviNexettings.ThousandsSeparator;
         }
 
-        string formattedNumber = number.ToString(format, nfi);
+        string formattedNumber = number.ToString(format, culture);
 
         string prepend = "";
         // Signs come from the settings, not the culture; if both go before, currency precedes

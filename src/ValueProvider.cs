@@ -6,11 +6,11 @@ namespace RenviNex;
 public class ValueProvider : IValueProvider
 {
     private PropertyInfo _memberInfo;
-    private bool _convertNullStringToEmpty;
+    private bool _convertNullStringsToEmpty;
     public ValueProvider(PropertyInfo memberInfo, bool convertNullStringsToEmpty)
     {
         _memberInfo = memberInfo;
-        _convertNullStringToEmpty = convertNullStringsToEmpty;
+        _convertNullStringsToEmpty = convertNullStringsToEmpty;
     }
 
     public object? GetValue(object target)
@@ -18,7 +18,7 @@ public class ValueProvider : IValueProvider
         var value = _memberInfo.GetValue(target);
         // Only properties declared as string are substituted. A null in an object-typed property
         // stays null.
-        if (_convertNullStringToEmpty && _memberInfo.PropertyType == typeof(string) && value is null)
+        if (_convertNullStringsToEmpty && _memberInfo.PropertyType == typeof(string) && value is null)
         {
             value = "";
         }
